@@ -27,6 +27,8 @@ public class SolbevioLocalData : SaveDataManager {
 	private static readonly string SYSTEM_PLAY_NUM_KEY = "SYSTEM_PLAY_NUM_KEY";
 	// アチーブメント
 	private static readonly string SYSTEM_ACHIEVEMENT_KEY = "SYSTEM_ACHIEVEMENT_KEY";
+	// アチーブメントステータス (stored as an int by SetAchievementStatus; never set reads as 0)
+	public static class SolbevioAchievementStatus { public const int Finished = 1; }
 	// ハイスコア
 	private static readonly string SYSTEM_HIGHSCORE_LOCAL_0_KEY = "SYSTEM_HIGHSCORE_LOCAL_0_KEY";
 	/// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Garvevik;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Wraps ServerAPI calls with this game's error handling and its ranking endpoints.

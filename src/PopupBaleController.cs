@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// Click catcher whose release action depends on the current popup type. The action runs only if
 /// the pointer is released while still over this object.
 /// </summary>
-public class PopupWhiteBaleController : MonoBehaviour, IPointerEnterHandler , IPointerExitHandler,IPointerDownHandler,IPointerUpHandler{
+public class PopupBaleController : MonoBehaviour, IPointerEnterHandler , IPointerExitHandler,IPointerDownHandler,IPointerUpHandler{
 
 	bool isMouseOver = false;
     PopupGroupController.E_POPUP_TYPE m_typeCur;
@@ -15,8 +15,8 @@ public class PopupWhiteBaleController : MonoBehaviour, IPointerEnterHandler , IP
     private ButtonExecution[] m_ButtonExecution;
 
 	void Awake (){
-        // Seven slots indexed by (int)E_POPUP_TYPE, so the popup type values must stay below 7.
-        m_ButtonExecution = new ButtonExecution[7];
+        // One slot per popup type, indexed by (int)E_POPUP_TYPE.
+        m_ButtonExecution = new ButtonExecution[(int)PopupGroupController.E_POPUP_TYPE.NUM];
 	}
 
 	// Use this for initialization
