@@ -415,7 +415,7 @@ public class TitleController : SolbevioScene {
         }
 
         if (jsonList != null && jsonList["result_code"].ToString().Equals("0")) {
-            Debug.Log("[solbevio: ] OnStatusCheck() my_ranking: " + jsonList["my_rankingd"]);
+            Debug.Log("[solbevio: ] OnStatusCheck() my_ranking: " + jsonList["my_ranking"]);
 
             // After a successful upload, the score is marked as sent, and the cached ranking is
             // invalidated so Start fetches it again.
