@@ -117,6 +117,20 @@ sealed class Session : IDisposable
 		host.StandardInput.Flush();
 	}
 
+	// Types the commands and waits until the host has taken the last of them.
+	public void Do(string commands, double seconds = 60)
+	{
+		string[] lines = commands.TrimEnd('\n').Split('\n');
+		int from = Output.Length;
+		Send(commands);
+		var clock = Stopwatch.StartNew();
+		while (!Output.Substring(from).Contains("> " + lines[lines.Length - 1] + "\n"))
+		{
+			if (clock.Elapsed.TotalSeconds > seconds) throw new XunitException("the host never took '" + lines[lines.Length - 1] + "':\n" + Output);
+			Thread.Sleep(50);
+		}
+	}
+
 	// Types the command again and again until what it prints holds the text; answers that print.
 	public string Until(string command, string text, double seconds = 20)
 	{
