@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class ButtonNormalSet : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler{
 
-	bool isMouseOver = false;
+	protected bool isMouseOver = false;
 
 	// ボタンが押されたときに呼ぶデリゲート
 	public delegate void ButtonExecution();
@@ -36,7 +36,7 @@ public class ButtonNormalSet : MonoBehaviour, IPointerEnterHandler, IPointerExit
 	/// <summary>
 	/// ポインターを離したとき.
 	/// </summary>
-	public void OnPointerUp(PointerEventData eventData){
+	public virtual void OnPointerUp(PointerEventData eventData){
 		// Releasing after the pointer has left the object does nothing.
 		if(!isMouseOver){
 			return;

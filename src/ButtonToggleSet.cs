@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// release while the pointer is still over it flips the state, plays the button sound and runs
 /// the execution.
 /// </summary>
-public class ButtonToggleSet : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler{
+public class ButtonToggleSet : ButtonNormalSet{
 
 	public enum E_SWITCH_STATUS{
 		ON = 0,
@@ -14,7 +14,6 @@ public class ButtonToggleSet : MonoBehaviour, IPointerEnterHandler, IPointerExit
 		NUM,
 	};
 
-	bool isMouseOver = false;
 	private E_SWITCH_STATUS m_status = E_SWITCH_STATUS.ON;
 
 	private GameObject[] m_goSwitches;
@@ -25,10 +24,6 @@ public class ButtonToggleSet : MonoBehaviour, IPointerEnterHandler, IPointerExit
 		"On",
 		"Off",
 	};
-
-	// ボタンが押されたときに呼ぶデリゲート
-	public delegate void ButtonExecution();
-	private ButtonExecution m_ButtonExecution;
 
 	void Awake(){
 		m_goSwitches = new GameObject[strSwitch.Length];
@@ -54,18 +49,7 @@ public class ButtonToggleSet : MonoBehaviour, IPointerEnterHandler, IPointerExit
 		}
 	}
 
-	public void OnPointerEnter(PointerEventData eventData){
-		isMouseOver = true;
-	}
-
-	public void OnPointerExit(PointerEventData eventData){
-		isMouseOver = false;
-	}
-
-	public void OnPointerDown(PointerEventData eventData){
-	}
-
-	public void OnPointerUp(PointerEventData eventData){
+	public override void OnPointerUp(PointerEventData eventData){
 		// Releasing after the pointer has left the object does nothing.
 		if(!isMouseOver){
 			return;
@@ -73,19 +57,6 @@ public class ButtonToggleSet : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
 		SetSwitch( (m_status == E_SWITCH_STATUS.ON) ? E_SWITCH_STATUS.OFF : E_SWITCH_STATUS.ON );
 
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE((int)SoundID.SE_ID.BUTTON_PUSH);
-
-		if(m_ButtonExecution == null){
-			return;
-		}
-
-		m_ButtonExecution();
-	}
-
-	/// <summary>
-	/// ボタンが押されたときの動作を設定する. Passing null clears it.
-	/// </summary>
-	public void SetButtonExecution( ButtonExecution execution ){
-		m_ButtonExecution = execution;
+		base.OnPointerUp(eventData);
 	}
 }
