@@ -520,6 +520,8 @@ public class PopupManager : MonoBehaviour
         PopupRankingController controllerPopup = trPopup.gameObject.GetComponent<PopupRankingController>();
         if ( controllerPopup == null ) return;
         InitPopupGroupBale( PopupGroupController.E_POPUP_TYPE.RANKING, PopupGroupController.E_BALE_TYPE.WHITE, ButtonExecutionRankingBack );
+        ButtonNormalSet btnBack = controllerPopup.GetButtonNormal( PopupRankingController.E_BTN_TYPE.BACK );
+        if ( btnBack != null ) btnBack.SetButtonExecution( ButtonExecutionRankingBack );
     }
     #endregion
 

@@ -80,13 +80,14 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
                 // and done is never set.
                 loginBtn.gameObject.SetActive(false);
 
-                // ReportProgress returns at once when the status is already Finished, so
-                // achievements finished offline are not sent to the server by this loop.
+                // Achievements finished while logged out are sent now. ReportProgress would skip
+                // them as already Finished, so they go to the service directly.
                 for (int i = (int)SolbevioAchievement.SolbevioAchievementKey.AKI_1K; i < (int)SolbevioAchievement.SolbevioAchievementKey.NUM; ++i)
                 {
-                    if (SolbevioLocalData.GetAchievementStatus(i) == SolbevioLocalData.SolbevioAchievementStatus.Finished)
+                    string androidKey = SolbevioAchievement.getAchievementId((SolbevioAchievement.SolbevioAchievementKey)i);
+                    if (SolbevioLocalData.GetAchievementStatus(i) == SolbevioLocalData.SolbevioAchievementStatus.Finished && androidKey != string.Empty)
                     {
-                        ReportProgress((SolbevioAchievement.SolbevioAchievementKey)i);
+                        Garvevik.SocialManager.Instance.ReportProgress(androidKey, 100d, null);
                     }
                 }
 

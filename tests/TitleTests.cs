@@ -70,7 +70,7 @@ public class TitleTests
 		});
 
 		string output = second.Run(Phone.NewPlayer + "tap ButtonPanel/Ranking\nwait 0.3\nshow PersonalInfo\nshow NodeList\n" +
-			"tap tab_total_off\nwait 0.3\nshow Content\ntap BaleWhite\nwait 0.3\nshow PopupGroup\n");
+			"tap tab_total_off\nwait 0.3\nshow Content\ntap Ranking/Back\nwait 0.3\nshow PopupGroup\n");
 
 		string info = Phone.Screen(output, "show PersonalInfo");
 		Assert.Contains("Score \"50\"", info);
@@ -114,15 +114,19 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void LoginIconSignsInAfterARefusal()
+	public void LoginIconSignsInAfterARefusalAndSendsTheAchievementsFinishedBefore()
 	{
 		var phone = new Phone();
-		string output = phone.Run(Phone.NewPlayer + "tap Login\nwait 0.2\nanswer 0\nwait 0.2\nshow IconPanel\n" +
-			"answer 1\ntap Login\nwait 0.2\nanswer 1\nwait 0.2\nshow TitleScene/Canvas/IconPanel\n");
+		string output = phone.Run(Phone.NewPlayer + "tap Login\nwait 0.2\nanswer 0\nwait 0.2\nshow IconPanel\nanswer 1\n" +
+			Phone.StartGame + "tap GamePanel/Pause\nwait 0.2\ntap Button/Title\nwait 1\n" +
+			"tap Login\nwait 0.2\nanswer 1\nwait 0.2\nshow TitleScene/Canvas/IconPanel\n");
 
 		Assert.Contains("[dialog] ログイン失敗 | ログインに失敗しました。", output);
 		Assert.Contains("Login", Phone.Screen(output, "show IconPanel"));
 		Assert.Equal("IconPanel\n  Setting\n", Phone.Screen(output, "show TitleScene/Canvas/IconPanel"));
+		// The first play's achievement, finished while logged out, goes out under its id on sign-in.
+		Assert.Equal(1, phone.Pref("SYSTEM_ACHIEVEMENT_KEY1").GetInt32());
+		Assert.Contains("[achievement] ACH_PLACEHOLDER_01 100%", output.Substring(output.LastIndexOf("> tap Login")));
 	}
 
 	[Fact]
