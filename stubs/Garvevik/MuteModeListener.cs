@@ -10,17 +10,12 @@ namespace Garvevik
 		public enum HeadsetMode { Unplugged, Plugged }
 		public enum AudioDevice { None, WiredHeadset, Bluetooth }
 
-		private System.Action<SoundMode> ringerModeListener;
-		private System.Action<HeadsetMode> headsetModeListener;
-
 		public void registerRingerModeChangeListener(System.Action<SoundMode> listener)
 		{
-			ringerModeListener = listener;
 		}
 
 		public void registerHeadsetModeChangeListener(System.Action<HeadsetMode> listener)
 		{
-			headsetModeListener = listener;
 		}
 
 		public static bool CheckSilentMode()
