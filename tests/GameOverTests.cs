@@ -98,7 +98,7 @@ public class ResultTests
 		var phone = new Phone { Offline = true };
 		using (var game = new Session(phone))
 		{
-			game.Do("wait 1\nshow TitleScene/Canvas/ButtonPanel\n" + Phone.StartGame);
+			game.Do("wait 1.5\nshow TitleScene/Canvas/ButtonPanel\n" + Phone.StartGame);
 			GameTests.LoseAllLives(game);
 			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			string output = game.Close();

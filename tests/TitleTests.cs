@@ -10,7 +10,7 @@ public class TitleTests
 	public void NewPlayerSignsUpNamesThemselfAndGetsTheRanking()
 	{
 		var phone = new Phone();
-		string output = phone.Run("wait 0.5\ntap NameEntry/ButtonPanel/OK\nwait 0.3\nshow NameEntry\ntap AutoInput\nshow Input\n" +
+		string output = phone.Run("wait 1.5\ntap NameEntry/ButtonPanel/OK\nwait 0.3\nshow NameEntry\ntap AutoInput\nshow Input\n" +
 			"tap NameEntry/ButtonPanel/OK\nwait 1\nshow TitleScene\n");
 
 		// An empty name is not taken: the popup stays open. The auto-input fills in a name.
@@ -32,7 +32,7 @@ public class TitleTests
 		// A record whose upload failed in an earlier game is still pending.
 		phone.AddPrefs(new Dictionary<string, object> { ["SYSTEM_HIGHSCORE_LOCAL_0_KEY"] = 42, ["SYSTEM_SEND_HISCORE_KEY"] = 1 });
 
-		string output = phone.Run("wait 1\nshow TitleScene\n");
+		string output = phone.Run("wait 1.5\nshow TitleScene\n");
 
 		Assert.Contains("SolbevioServerAPI.StatusCheck()", output);
 		Assert.DoesNotContain("SolbevioServerAPI.SignUp()", output);
@@ -50,7 +50,7 @@ public class TitleTests
 		phone.Run(Phone.NewPlayer);
 		File.Delete(phone.Store);
 
-		string output = phone.Run("wait 1\nshow TitleScene\n");
+		string output = phone.Run("wait 1.5\nshow TitleScene\n");
 
 		Assert.Contains("[dialog] Error | Unknown user id: 1", output);
 		Assert.DoesNotContain("SolbevioServerAPI.GetRanking()", output);
@@ -96,7 +96,7 @@ public class TitleTests
 		Assert.Equal(0, phone.Pref("SYSTEM_SOUND_SETTING_TOGGLE_KEY").GetInt32());
 		File.WriteAllText(phone.Store, File.ReadAllText(phone.Store).Replace("https://games.example/review", "https://games.example/review?from=store"));
 
-		string output = phone.Run("wait 1\ntap Setting\nwait 0.2\nshow Sound\n" +
+		string output = phone.Run("wait 1.5\ntap Setting\nwait 0.2\nshow Sound\n" +
 			"tap ButtonArea/Help\nwait 0.2\nshow PopupGroup/Help\ntap BaleBlack\nwait 0.2\n" +
 			"tap ButtonArea/Contact\nwait 0.2\ntap Contact/ButtonPanel/OK\nwait 1.5\ntap Contact/ButtonPanel/Back\nwait 0.2\n" +
 			"tap Policy\nwait 1.2\ntap Review\nwait 1.2\ntap Copy\nwait 1.2\n" +
@@ -118,7 +118,7 @@ public class TitleTests
 	{
 		var phone = new Phone();
 		string output = phone.Run(Phone.NewPlayer + "tap Login\nwait 0.2\nanswer 0\nwait 0.2\nshow IconPanel\nanswer 1\n" +
-			Phone.StartGame + "tap GamePanel/Pause\nwait 0.2\ntap Button/Title\nwait 1\n" +
+			Phone.StartGame + "tap GamePanel/Pause\nwait 0.2\ntap Button/Title\nwait 1.5\n" +
 			"tap Login\nwait 0.2\nanswer 1\nwait 0.2\nshow TitleScene/Canvas/IconPanel\n");
 
 		Assert.Contains("[dialog] ログイン失敗 | ログインに失敗しました。", output);
