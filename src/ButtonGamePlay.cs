@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// In-game move button (left or right). A push runs the execution at once, only while input is on
-/// and the game is neither paused nor in its start pause. It plays no sound.
+/// and the game is neither paused, in its start pause nor showing a hit. It plays no sound.
 /// </summary>
 public class ButtonGamePlay : MonoBehaviour, IPointerDownHandler{
 
@@ -32,7 +32,7 @@ public class ButtonGamePlay : MonoBehaviour, IPointerDownHandler{
 		if(!isInputEnable || m_ButtonExecution == null){
 			return;
 		}
-		if(m_gameManager != null && (m_gameManager.pause || m_gameManager.systemPause)){
+		if(m_gameManager != null && (m_gameManager.pause || m_gameManager.systemPause || m_gameManager.damageFlag)){
 			return;
 		}
 

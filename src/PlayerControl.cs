@@ -74,10 +74,13 @@ public class PlayerControl : MonoBehaviour
     public GameObject nowArm; //CameraMaincharaarm あたり判定時の
     //アイテム取ったフラグ
     public bool lastScoreFlag;
+    GameManager gamemanager;
 
     // Use this for initialization
     void Start()
     {
+        gamemanager = GameObject.FindWithTag("MainCamera").GetComponent<GameManager>();
+
         // Runs before the child lookups and dims every descendant that has a CanvasRenderer.
         // Children without one are skipped by set_color.
         SetAllChildrenAlpha(this.transform, GameManager.ALPHA_INACTIVE);
@@ -216,7 +219,7 @@ public class PlayerControl : MonoBehaviour
     void Update()
     {
         //停止条件がない場合に通す
-        if (!isGameOver && !stopFlag)
+        if (!isGameOver && !stopFlag && !gamemanager.pause)
         {
             //外部からの呼び出し
             //ダメージの化がTureだったらコンストラクタで値をセットする

@@ -1,6 +1,6 @@
-// The game's jobs, each run through the host from the title as a player runs it. The hazards move
-// on fixed timers from the end of the start pause (T): the lanes 2 to 4 are safe from T+2.0 to
-// T+3.2 and from T+5.6 to T+8.2, the treasure lanes 5 and 6 from T+2.1 to T+7.0.
+// The game's jobs, each run through the host from the title as a player runs it. A hazard hits only
+// a player who stays in its lane for 0.15 s while it strikes; crossing a lane takes one frame. The
+// mummy strikes the treasure lanes 5 and 6 in its third frame, and seconds pass before it comes back.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,10 +11,18 @@ public class GameTests
 	static readonly string Out = string.Concat(Enumerable.Repeat("tap Left\n", 5));
 	static readonly string Home = string.Concat(Enumerable.Repeat("tap Right\n", 4));
 
-	// Stands in the snake's lane until each life is lost; after the third the game is over.
-	internal static void LoseAllLives(Session game)
+	// Steps out to the treasure as soon as the mummy has left the treasure lanes, and waits for the grab.
+	static void Grab(Session game)
 	{
-		for (int life = 3; life >= 1; life--)
+		game.Until("show miira/miira4", "miira4 a=1");
+		game.Do(Out);
+		game.Until("show Score/Score1", "score_num1");
+	}
+
+	// Stands in the snake's lane until each life left is lost; after the last the game is over.
+	internal static void LoseAllLives(Session game, int lives = 3)
+	{
+		for (int life = lives; life >= 1; life--)
 		{
 			game.Do("tap Left");
 			game.Until("show Lives/life" + life, "life" + life + " a=0.075");
@@ -36,16 +44,24 @@ public class GameTests
 	}
 
 	[Fact]
-	public void GrabbedTreasureScoresOneAndEachOfThreeThrowsThree()
+	public void GrabbedTreasureScoresOneAndEachOfThreeThrowsThreeNoneWhilePaused()
 	{
-		var phone = new Phone();
-		string output = phone.Run(Phone.NewPlayer + Phone.StartGame + "wait 1.9\n" + Out + "wait 1\nshow Score\nwait 2.6\n" + Home +
-			"wait 4.3\nshow GamePanel/Score\nshow Lives\n");
+		using (var game = new Session(new Phone()))
+		{
+			game.Do(Phone.NewPlayer + Phone.StartGame);
+			Grab(game);
+			game.Do("show Score\n" + Home + "tap GamePanel/Pause\nshow Score/Score1\nwait 2\nshow GamePanel/Score/Score1\ntap Resume");
+			game.Until("show Score/Score10", "score_num1");
+			game.Do("show GamePanel/Score\nshow Lives");
+			string output = game.Close();
 
-		// Leading zeros are hidden, inner ones shown.
-		Assert.Equal("Score\n  Score1\n    score_num1\n  Score10\n  Score100\n  Score1000\n", Phone.Screen(output, "show Score"));
-		Assert.Equal("Score\n  Score1\n    score_num0\n  Score10\n    score_num1\n  Score100\n  Score1000\n", Phone.Screen(output, "show GamePanel/Score"));
-		Assert.DoesNotContain("0.075", Phone.Screen(output, "show Lives"));
+			// Leading zeros are hidden, inner ones shown.
+			Assert.Equal("Score\n  Score1\n    score_num1\n  Score10\n  Score100\n  Score1000\n", Phone.Screen(output, "show Score"));
+			// The throws stand still under the pause popup.
+			Assert.Equal(Phone.Screen(output, "show Score/Score1"), Phone.Screen(output, "show GamePanel/Score/Score1"));
+			Assert.Equal("Score\n  Score1\n    score_num0\n  Score10\n    score_num1\n  Score100\n  Score1000\n", Phone.Screen(output, "show GamePanel/Score"));
+			Assert.DoesNotContain("0.075", Phone.Screen(output, "show Lives"));
+		}
 	}
 
 	[Fact]
@@ -53,17 +69,25 @@ public class GameTests
 	{
 		using (var game = new Session(new Phone()))
 		{
+			// The treasure is carried into the snake's lane, and a move tapped during the hit is refused.
 			game.Do(Phone.NewPlayer + Phone.StartGame);
-			game.Do("tap Left");
-			game.Until("show Lives/life3", "life3 a=0.075");
+			Grab(game);
+			game.Do("tap Right\ntap Right\ntap Right");
 			game.Until("show Hit/hit1", "hit1 a=1");
+			game.Do("tap Right");
+			game.Until("show Lives/life3", "life3 a=0.075");
 			game.Until("show Death/death1", "death1 a=1");
 			game.Until("show Player/chara1", "chara1 a=1");
 			game.Do("wait 0.2\nshow Lives\nshow Death/death1");
+			// The hazards move on, and the last life still ends the game.
+			game.Until("show snake/snake4", "snake4 a=1");
+			LoseAllLives(game, 2);
+			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			string output = game.Close();
 
 			Assert.Equal("Lives\n  life1 a=1\n  life2 a=1\n  life3 a=0.075\n", Phone.Screen(output, "show Lives"));
 			Assert.Equal("death1 a=0.075\n", Phone.Screen(output, "show Death/death1"));
+			Assert.DoesNotContain("[exception]", output);
 		}
 	}
 
@@ -74,9 +98,11 @@ public class GameTests
 		{
 			// The debug panel holds the start pause while it is open.
 			game.Do(Phone.NewPlayer + "tap TitleScene/Canvas/ButtonPanel/Start\nwait 1\ntap DebugButton\ntap PlusScore\ntap DebugButton\nwait 2.5\n");
-			game.Do("wait 1.7\n" + Out + "wait 1");
+			Grab(game);
 			game.Until("show TimeStopItem", "TimeStopItem a=1");
-			game.Do(Home + "wait 4.3\nshow Score");
+			game.Do(Home);
+			game.Until("show Score/Score10", "score_num2");
+			game.Do("show Score");
 			game.Until("show TimeStopItem", "TimeStopItem a=0.15");
 			string output = game.Close();
 
