@@ -15,8 +15,8 @@ public class PopupBaleController : MonoBehaviour, IPointerEnterHandler , IPointe
     private ButtonExecution[] m_ButtonExecution;
 
 	void Awake (){
-        // One slot per popup type, indexed by (int)E_POPUP_TYPE.
-        m_ButtonExecution = new ButtonExecution[(int)PopupGroupController.E_POPUP_TYPE.NUM];
+        // Seven slots indexed by (int)E_POPUP_TYPE, so the popup type values must stay below 7.
+        m_ButtonExecution = new ButtonExecution[7];
 	}
 
 	// Use this for initialization

@@ -28,7 +28,10 @@ public class SolbevioLocalData : SaveDataManager {
 	// アチーブメント
 	private static readonly string SYSTEM_ACHIEVEMENT_KEY = "SYSTEM_ACHIEVEMENT_KEY";
 	// アチーブメントステータス (stored as an int by SetAchievementStatus; never set reads as 0)
-	public static class SolbevioAchievementStatus { public const int Finished = 1; }
+	public static class SolbevioAchievementStatus {
+		// 達成済み
+		public const int Finished = 1;
+	}
 	// ハイスコア
 	private static readonly string SYSTEM_HIGHSCORE_LOCAL_0_KEY = "SYSTEM_HIGHSCORE_LOCAL_0_KEY";
 	/// <summary>

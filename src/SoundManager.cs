@@ -128,8 +128,23 @@ public class SoundManager:SingletonMonoBehaviour<SoundManager>
 
 
     // ゲーム内の効果音. Each value is the SoundID.SE_ID slot it plays.
-    public enum SE_TYPES { READY_START = (int)SoundID.SE_ID.GAME_START, ITEM_GET = (int)SoundID.SE_ID.TREASURE_GET, MISS_MATCH = (int)SoundID.SE_ID.DEAD, TIME_UP = (int)SoundID.SE_ID.GAMEOVER }
-    public class SESoundData { public enum SE { SE_Sound_37 = (int)SoundID.SE_ID.GIMMICK, SE_BossBGM_Loop = (int)SoundID.SE_ID.TIME_STOP } }
+    public enum SE_TYPES
+    {
+        READY_START = (int)SoundID.SE_ID.GAME_START,		//スタート
+        ITEM_GET = (int)SoundID.SE_ID.TREASURE_GET,		//宝物ゲット
+        MISS_MATCH = (int)SoundID.SE_ID.DEAD,		//ダメージ
+        TIME_UP = (int)SoundID.SE_ID.GAMEOVER		//ゲームオーバー
+    }
+
+    // ギミックとアイテムの効果音. Each value is the SoundID.SE_ID slot it plays.
+    public class SESoundData
+    {
+        public enum SE
+        {
+            SE_Sound_37 = (int)SoundID.SE_ID.GIMMICK,		//ギミック
+            SE_BossBGM_Loop = (int)SoundID.SE_ID.TIME_STOP		//タイムストップ
+        }
+    }
 
 
     public enum BgmFade

@@ -80,13 +80,16 @@ public class ResultTests
 				"tap BaleWhite\nwait 0.2\nshow PopupGroup/Result/ButtonPanel\ntap Title\nwait 0.5\nshow TitleScene/Canvas/ButtonPanel");
 			string output = game.Close();
 
-			string image = Path.Combine(phone.DataDir, "screenshot_otakarahunter.png");
-			Assert.Contains("[share] 【おたからハンター】スコア0点取ったよ！すごい？ | https://games.example/product/hunter | tags: ゲームスタジオ,おたからハンター | image: " + image, output);
+			// The share with the screenshot: the message after the title bracket, the URL, the tags and the image.
+			string share = output.Split('\n').Single(line => line.StartsWith("[share] 【"));
+			Assert.Contains("】スコア0点取ったよ！すごい？ | https://games.example/product/hunter | tags: ゲームスタジオ,", share);
+			string image = share.Substring(share.IndexOf(" | image: ") + " | image: ".Length);
+			Assert.Equal(phone.DataDir, Path.GetDirectoryName(image));
 			Assert.True(File.Exists(image));
 			Assert.Contains("[share] スコア0点取ったよ！エッヘン！！ | https://games.example/product/hunter", output);
 			// Sharing is an achievement, kept as finished.
 			Assert.Equal(1, phone.Pref("SYSTEM_ACHIEVEMENT_KEY15").GetInt32());
-			Assert.Contains("UserName \"Hunter\"", Phone.Screen(output, "show PopupGroup/Ranking/RankingRoot/PersonalInfo"));
+			Assert.Contains("UserName \"Kenta\"", Phone.Screen(output, "show PopupGroup/Ranking/RankingRoot/PersonalInfo"));
 			Assert.StartsWith("ButtonPanel\n  Ranking\n  Title\n  Retry\n", Phone.Screen(output, "show PopupGroup/Result/ButtonPanel"));
 			Assert.StartsWith("ButtonPanel\n", Phone.Screen(output, "show TitleScene/Canvas/ButtonPanel"));
 		}

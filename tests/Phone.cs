@@ -12,7 +12,7 @@ using Xunit.Sdk;
 sealed class Phone
 {
 	// Sign-up on a first start, then the name and the ranking: the title is ready after this.
-	public const string NewPlayer = "wait 1.5\ntype Input Hunter\ntap NameEntry/ButtonPanel/OK\nwait 1.5\n";
+	public const string NewPlayer = "wait 1.5\ntype Input Kenta\ntap NameEntry/ButtonPanel/OK\nwait 1.5\n";
 	// From the ready title into the game, past its three-second start pause.
 	public const string StartGame = "tap TitleScene/Canvas/ButtonPanel/Start\nwait 3.5\n";
 

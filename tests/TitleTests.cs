@@ -75,7 +75,7 @@ public class TitleTests
 		string info = Phone.Screen(output, "show PersonalInfo");
 		Assert.Contains("Score \"50\"", info);
 		Assert.Contains("Rank \"<size=32px>1</size><size=28px>位</size>\"", info);
-		Assert.Contains("UserName \"Hunter\"", info);
+		Assert.Contains("UserName \"Kenta\"", info);
 		// The ten local scores: an empty slot (0) is hidden.
 		string local = Phone.Screen(output, "show NodeList");
 		Assert.Matches("  0\n    RankBase\n      Rank \"<size=32px>1</size><size=28px>位</size>\"\n    Score \"50\"", local);
@@ -83,8 +83,8 @@ public class TitleTests
 		Assert.DoesNotContain("  2\n", local);
 		// The total list, best first, after the tab switch.
 		string total = Phone.Screen(output, "show Content");
-		Assert.Matches("1</size><size=22px>位</size>\"\n *UserName \"Hunter\"\n *Score \"50\"", total);
-		Assert.Matches("2</size><size=22px>位</size>\"\n *UserName \"Hunter\"\n *Score \"30\"", total);
+		Assert.Matches("1</size><size=22px>位</size>\"\n *UserName \"Kenta\"\n *Score \"50\"", total);
+		Assert.Matches("2</size><size=22px>位</size>\"\n *UserName \"Kenta\"\n *Score \"30\"", total);
 		Assert.Equal("PopupGroup\n", Phone.Screen(output, "show PopupGroup"));
 	}
 

@@ -44,7 +44,7 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return random.Next(min, max); }
 	}
 
-	public enum KeyCode { None, A, D, LeftArrow, RightArrow, Escape }
+	public enum KeyCode { A, D, LeftArrow, RightArrow, Escape }
 
 	public enum RuntimePlatform { Android, IPhonePlayer }
 
