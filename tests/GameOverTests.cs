@@ -22,7 +22,6 @@ public class GameOverTests
 		{
 			game.Do(Phone.NewPlayer + Phone.StartGame + TenPoints);
 			GameTests.LoseAllLives(game);
-			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			game.Do("show ScorePanel\ntap Retry\nwait 0.5\nshow Lives\nshow Score");
 			string output = game.Close();
 
@@ -50,7 +49,6 @@ public class GameOverTests
 		{
 			game.Do(Phone.NewPlayer + Phone.StartGame + TenPoints);
 			GameTests.LoseAllLives(game);
-			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			game.Do("show ScorePanel");
 			string output = game.Close();
 
@@ -75,7 +73,6 @@ public class ResultTests
 		{
 			game.Do(Phone.NewPlayer + Phone.StartGame);
 			GameTests.LoseAllLives(game);
-			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			game.Do("tap Twitter\nwait 1.2\ntap LINE\nwait 1.2\ntap ButtonPanel/Ranking\nwait 0.7\nshow PopupGroup/Ranking/RankingRoot/PersonalInfo\n" +
 				"tap BaleWhite\nwait 0.2\nshow PopupGroup/Result/ButtonPanel\ntap Title\nwait 0.5\nshow TitleScene/Canvas/ButtonPanel");
 			string output = game.Close();
@@ -103,7 +100,6 @@ public class ResultTests
 		{
 			game.Do("wait 1.5\nshow TitleScene/Canvas/ButtonPanel\n" + Phone.StartGame);
 			GameTests.LoseAllLives(game);
-			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			string output = game.Close();
 
 			Assert.StartsWith("ButtonPanel\n  Start\n", Phone.Screen(output, "show TitleScene/Canvas/ButtonPanel"));

@@ -19,7 +19,8 @@ public class GameTests
 		game.Until("show Score/Score1", "score_num1");
 	}
 
-	// Stands in the snake's lane until each life left is lost; after the last the game is over.
+	// Stands in the snake's lane until each life left is lost; after the last the game is over and
+	// this waits for the result popup.
 	internal static void LoseAllLives(Session game, int lives = 3)
 	{
 		for (int life = lives; life >= 1; life--)
@@ -28,6 +29,7 @@ public class GameTests
 			game.Until("show Lives/life" + life, "life" + life + " a=0.075");
 			if (life > 1) game.Until("show Player/chara1", "chara1 a=1");
 		}
+		game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 	}
 
 	[Fact]
@@ -82,7 +84,6 @@ public class GameTests
 			// The hazards move on, and the last life still ends the game.
 			game.Until("show snake/snake4", "snake4 a=1");
 			LoseAllLives(game, 2);
-			game.Until("show PopupGroup/Result/ScorePanel", "HiScoreItem");
 			string output = game.Close();
 
 			Assert.Equal("Lives\n  life1 a=1\n  life2 a=1\n  life3 a=0.075\n", Phone.Screen(output, "show Lives"));
