@@ -295,14 +295,13 @@ static class Scenes
 		game.edit_goRightButton = control.edit_goButtonRight = Obj("Right", panel, typeof(ButtonGamePlay));
 		game.edit_goPauseButton = Obj("Pause", panel, typeof(ButtonPause));
 
-		// The current-rank balloon keeps its size: game_screen's left edge (x 320) is wider than it.
+		// The current-rank balloon keeps its size: game_screen (640 wide) is wider than it.
 		GameObject balloon = Obj("BaloonCurrentRanking", panel, typeof(RectTransform), typeof(BaloonCurrentRanking), typeof(EtoEBalloon));
 		Size(balloon, 240, 80);
 		GameObject current = Obj("current_ranking", balloon, Drawn);
 		Txt("Rank", current);
 		current.SetActive(false);
 		GameObject screen = Obj("game_screen", panel, typeof(RectTransform));
-		screen.transform.localPosition = new Vector3(640f, 0f, 0f);
 		Size(screen, 640, 1136);
 
 		GameObject watch = Obj("Watch", panel, typeof(Watch));

@@ -19,9 +19,7 @@ public class EtoEBalloon : MonoBehaviour {
 		Vector3[] corners1=new Vector3[4];
 		var gamescreen=GameObject.Find("game_screen");
 		gamescreen.GetComponent<RectTransform>().GetWorldCorners(corners1);
-		// The left edge x in world space serves as the available width, which holds only when the
-		// screen's centre is at x 0.
-		gamescreenL=corners1[0].x;
+		gamescreenL=corners1[2].x - corners1[0].x;
 
 		//バルーンの横幅を取得し
 		Vector3[] corners2=new Vector3[4];

@@ -133,8 +133,8 @@ public class GimmickControl : MonoBehaviour
             gimmick4 = this.transform.FindChild("rock4").gameObject;
             gimmick5 = this.transform.FindChild("rock5").gameObject;
             gimmick6 = this.transform.FindChild("rock_empty").gameObject;
-            oldGimmick = gimmick3;
-            nowGimmick = gimmick3;
+            oldGimmick = gimmick2;
+            nowGimmick = gimmick2;
             state = 2;
             startTime = startTimeDict[this.name];
             moveTime = difficultyDict.First().Value;

@@ -311,10 +311,7 @@ public class PlayerControl : MonoBehaviour
 
                     //ポイントを初期化
                     pointFlag = true;
-                    // Restarting the throw clock at GETTIME (0.5) instead of 0 puts it past
-                    // POINTTIME at once. The next throw therefore fires on the next frame, and the
-                    // 0..0.4 span is skipped.
-                    throwingTime = GETTIME;
+                    throwingTime = 0;
                 }
                 //あたり判定 3回終えたらオフ一周する
                 if (count >= 3)

@@ -777,14 +777,13 @@ public class PopupManager : MonoBehaviour
 
 	public void OnGetReviewURL(System.Collections.IDictionary jsonList)
 	{
-		// A null list fails the check, but the Debug.Log lines below still index into it.
 		bool bResult = (jsonList != null) && jsonList["result_code"].ToString().Equals("0");
-		Debug.Log (jsonList["result_code"].ToString ());
+		Debug.Log ((jsonList != null) ? jsonList["result_code"].ToString () : "null");
 		if(bResult){
 			string url = jsonList["url"].ToString();
 			Debug.Log (url);
 			Application.OpenURL(url);
-		}else{
+		}else if (jsonList != null){
 			Debug.Log (jsonList["result_message"].ToString ());
 		}
 	}

@@ -59,9 +59,8 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
     /// </summary>
     IEnumerator coLogin()
     {
-        // GetComponent throws if no "Indicator" object exists, so the null check only covers a
-        // missing component.
-        Indicator indicator = GameObject.Find("Indicator").GetComponent<Indicator>();
+        GameObject goIndicator = GameObject.Find("Indicator");
+        Indicator indicator = (goIndicator != null) ? goIndicator.GetComponent<Indicator>() : null;
         if (indicator != null)
         {
             indicator.On();
@@ -76,9 +75,7 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
                 if (loginBtn == null) {
                     loginBtn = GameObject.Find("TitleScene/Canvas/IconPanel/Login");
                 }
-                // If both the field and the scene path are empty, this throws inside the callback
-                // and done is never set.
-                loginBtn.gameObject.SetActive(false);
+                if (loginBtn != null) loginBtn.gameObject.SetActive(false);
 
                 // Achievements finished while logged out are sent now. ReportProgress would skip
                 // them as already Finished, so they go to the service directly.
@@ -117,7 +114,8 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
     /// </summary>
     IEnumerator coLogin2()
     {
-        Indicator indicator = GameObject.Find("Indicator").GetComponent<Indicator>();
+        GameObject goIndicator = GameObject.Find("Indicator");
+        Indicator indicator = (goIndicator != null) ? goIndicator.GetComponent<Indicator>() : null;
         if (indicator != null)
         {
             indicator.On();
@@ -133,7 +131,7 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
                     loginBtn = GameObject.Find("TitleScene/Canvas/IconPanel/Login");
                 }
 
-                loginBtn.gameObject.SetActive(false);
+                if (loginBtn != null) loginBtn.gameObject.SetActive(false);
 
                 Social.ShowAchievementsUI();
 
@@ -173,7 +171,7 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
                         loginBtn = GameObject.Find("TitleScene/Canvas/IconPanel/Login");
                     }
 
-                    loginBtn.gameObject.SetActive(false);
+                    if (loginBtn != null) loginBtn.gameObject.SetActive(false);
 
                     Social.ShowAchievementsUI();
                 }

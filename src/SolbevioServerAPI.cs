@@ -100,16 +100,16 @@ public class SolbevioServerAPI : ServerAPI {
 	}
 
 	public static void IndicatorOn() {
-		// GameObject.Find returns null when no "Indicator" exists, and GetComponent is then called
-		// on null before the check is reached.
-		Indicator indicator = GameObject.Find("Indicator").GetComponent<Indicator>();
+		GameObject goIndicator = GameObject.Find("Indicator");
+		Indicator indicator = (goIndicator != null) ? goIndicator.GetComponent<Indicator>() : null;
 		if (indicator != null) {
 			indicator.On();
 		}
 	}
 
 	public static void IndicatorOff(){
-		Indicator indicator = GameObject.Find("Indicator").GetComponent<Indicator>();
+		GameObject goIndicator = GameObject.Find("Indicator");
+		Indicator indicator = (goIndicator != null) ? goIndicator.GetComponent<Indicator>() : null;
 		if (indicator != null) {
 			indicator.Off();
 		}

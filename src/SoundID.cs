@@ -36,17 +36,15 @@ public class SoundID
 
     public static void Init()
     {
-	    // The enum value MAX equals the number of entries before it, so it sizes the arrays; slot
-	    // i of each name array is loaded into index i.
+	    // The enum value MAX sizes the arrays; slot i of the SE names is loaded into index i.
 	    int SE_COUNT = (int)SE_ID.MAX;
 	    int BGM_COUNT = (int)BGM_ID.MAX;
 
 	    SoundManager.Instance.Init(SE_COUNT, BGM_COUNT);
 
-	    // BGM is loaded under the array position, so the first name goes to index 0 even though
-	    // BGM_ID.TITLE is 1.
+	    // BGM_ID starts at TITLE (1), so the first name goes to index 1.
 	    for (int i = 0; i < arrStrBGMName.Length; i++) {
-		    SoundManager.LoadBGM(i, arrStrBGMName[i]);
+		    SoundManager.LoadBGM(i + (int)BGM_ID.TITLE, arrStrBGMName[i]);
 	    }
 
 	    for (int i = 0; i < arrStrSEName.Length; i++) {

@@ -112,8 +112,8 @@ public class SoundManager:SingletonMonoBehaviour<SoundManager>
 
     public void SetMute(bool mute)
     {
-	    // Muting stores 1.0 and unmuting stores 0.0, and SE sources that are playing get that
-	    // value squared.
+	    // The callers pass the sound switch (true is ON), so true stores 1.0 and false stores 0.0,
+	    // and SE sources that are playing get that value squared.
 	    float vol = mute ? 1.0f : 0.0f;
 	    volume.SE = vol;
 	    volume.BGM = vol;
@@ -362,8 +362,8 @@ public class SoundManager:SingletonMonoBehaviour<SoundManager>
 
     public int PlaySE(int index, float vol)
     {
-	    // No SE plays in silent mode while a headset or other audio device is reported.
-	    if (Garvevik.MuteModeListener.CheckSilentMode() && Garvevik.MuteModeListener.CheckHeadsetMode() != Garvevik.MuteModeListener.AudioDevice.None) {
+	    // No SE plays in silent mode unless a headset or other audio device is reported.
+	    if (Garvevik.MuteModeListener.CheckSilentMode() && Garvevik.MuteModeListener.CheckHeadsetMode() == Garvevik.MuteModeListener.AudioDevice.None) {
 		    return -1;
 	    }
 

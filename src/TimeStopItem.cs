@@ -62,6 +62,8 @@ public class TimeStopItem : MonoBehaviour
         measureTime = 0f;
         isDamage = false; //ダメージのフラグ
         stopFlag = false;//ストップフラグ追加
+        measureGetTime = 0f;
+        isFlush = false;
 
         //透明底
         set_color(ALPHA_INACTIVE);

@@ -110,7 +110,6 @@ public class TitleController : SolbevioScene {
         popupMan.InitPopupGroup();
         popupMan.InitPopupError();
         // If storage is low, the game waits for the native OK dialog to call back and then quits.
-        // Nothing after this point should rely on running in that case.
         if (!isStorageFreeEnough())
         {
             isShowDialogCallbackCalled = false;
@@ -123,6 +122,7 @@ public class TitleController : SolbevioScene {
                 yield return null;
             }
             Application.Quit();
+            yield break;
         }
 
         // Mirrors the persisted pending-score flag. Update refreshes it every frame.

@@ -25,13 +25,13 @@ public class Watch : MonoBehaviour
 
 	void Update()
 	{
-		// Each digit reads DateTime.Now separately, so a second boundary between the reads can mix
-		// values. For 13:07:45 the digits are 1,3,0,7,4,5.
-		h10.SetValue(System.DateTime.Now.Hour / 10);
-		h1.SetValue(System.DateTime.Now.Hour % 10);
-		m10.SetValue(System.DateTime.Now.Minute / 10);
-		m1.SetValue(System.DateTime.Now.Minute % 10);
-		s10.SetValue(System.DateTime.Now.Second / 10);
-		s1.SetValue(System.DateTime.Now.Second % 10);
+		// All digits come from one reading of the clock. For 13:07:45 the digits are 1,3,0,7,4,5.
+		System.DateTime now = System.DateTime.Now;
+		h10.SetValue(now.Hour / 10);
+		h1.SetValue(now.Hour % 10);
+		m10.SetValue(now.Minute / 10);
+		m1.SetValue(now.Minute % 10);
+		s10.SetValue(now.Second / 10);
+		s1.SetValue(now.Second % 10);
 	}
 }
