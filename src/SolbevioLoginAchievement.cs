@@ -173,6 +173,16 @@ public class SolbevioLoginAchievement : SingletonMonoBehaviour<SolbevioLoginAchi
 
                     if (loginBtn != null) loginBtn.gameObject.SetActive(false);
 
+                    // Achievements finished while logged out are sent now, as coLogin does.
+                    for (int i = (int)SolbevioAchievement.SolbevioAchievementKey.AKI_1K; i < (int)SolbevioAchievement.SolbevioAchievementKey.NUM; ++i)
+                    {
+                        string androidKey = SolbevioAchievement.getAchievementId((SolbevioAchievement.SolbevioAchievementKey)i);
+                        if (SolbevioLocalData.GetAchievementStatus(i) == SolbevioLocalData.SolbevioAchievementStatus.Finished && androidKey != string.Empty)
+                        {
+                            Garvevik.SocialManager.Instance.ReportProgress(androidKey, 100d, null);
+                        }
+                    }
+
                     Social.ShowAchievementsUI();
                 }
                 else

@@ -127,6 +127,10 @@ public class TitleTests
 		// The first play's achievement, finished while logged out, goes out under its id on sign-in.
 		Assert.Equal(1, phone.Pref("SYSTEM_ACHIEVEMENT_KEY1").GetInt32());
 		Assert.Contains("[achievement] ACH_PLACEHOLDER_01 100%", output.Substring(output.LastIndexOf("> tap Login")));
+
+		// On the next start, signing in from the settings' Trophy sends them too.
+		output = phone.Run("wait 1.5\ntap Setting\ntap Trophy\nwait 0.2\nanswer 1\nwait 0.2\n");
+		Assert.Contains("[achievement] ACH_PLACEHOLDER_01 100%", output.Substring(output.LastIndexOf("> tap Trophy")));
 	}
 
 	[Fact]
